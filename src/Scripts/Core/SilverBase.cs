@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SilverAI.Core
+{
+    public class SilverBase : MonoBehaviour
+    {
+    }
+}
