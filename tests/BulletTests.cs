@@ -1,0 +1,63 @@
+using SilverAI.Core;
+using UnityEngine;
+using Xunit;
+
+public class BulletTests
+{
+    readonly GameObject prefab;
+    readonly ObjectPool pool;
+
+    public BulletTests()
+    {
+        Engine.Reset();
+        prefab = Scene.Bullet();
+        pool = Scene.Pool(prefab, 1);
+        pool.autoInstantiateIfFull = false;
+    }
+
+    // hands out the pool's one bullet and sends it from the origin along +z or -z
+    GameObject Fire(float direction)
+    {
+        GameObject bullet = pool.retrieveObject(prefab);
+        bullet.transform.position = new Vector3(0, 1, 0);
+        bullet.GetComponent<Rigidbody>().AddForce(new Vector3(0, 0, 800 * direction));
+        return bullet;
+    }
+
+    [Fact]
+    public void BulletDamagesHealthAndGoesBackToThePool()
+    {
+        Health target = Scene.Target(new Vector3(0, 1, 5));
+        Engine.Step();
+
+        GameObject bullet = Fire(1);
+        Engine.Run(1);
+        Assert.Equal(85, target.health);
+        Assert.Same(bullet, pool.retrieveObject(prefab));
+    }
+
+    [Fact]
+    public void InstantKillHitAreaIsKilledOutright()
+    {
+        Health target = Scene.Target(new Vector3(0, 1, 5));
+        target.gameObject.AddComponent<InstantKillHitArea>();
+        Engine.Step();
+
+        Fire(1);
+        Engine.Run(1);
+        Assert.False(target.alive);
+    }
+
+    [Fact]
+    public void AutoDestroyReturnsTheBulletAfterItsTime()
+    {
+        prefab.GetComponent<DamageOnImpact>().secondsToSelfDestruct = 1;
+        Engine.Step();
+
+        GameObject bullet = Fire(-1);
+        Engine.Run(0.8f);
+        Assert.Null(pool.retrieveObject(prefab));
+        Engine.Run(0.4f);
+        Assert.Same(bullet, pool.retrieveObject(prefab));
+    }
+}
