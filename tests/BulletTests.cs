@@ -37,15 +37,20 @@ public class BulletTests
     }
 
     [Fact]
-    public void InstantKillHitAreaIsKilledOutright()
+    public void InstantKillAndBackToThePoolOnEveryImpact()
     {
         Health target = Scene.Target(new Vector3(0, 1, 5));
         target.gameObject.AddComponent<InstantKillHitArea>();
         Engine.Step();
 
-        Fire(1);
+        GameObject bullet = Fire(1);
         Engine.Run(1);
         Assert.False(target.alive);
+
+        // the same bullet, handed out and back a second time, is handed out a third
+        Assert.Same(bullet, Fire(1));
+        Engine.Run(1);
+        Assert.Same(bullet, pool.retrieveObject(prefab));
     }
 
     [Fact]

@@ -100,9 +100,8 @@ namespace SilverAI.Core
                     Destroy(gameObject);
                     return;
                 }
-                                
-                objectPool.GetComponent<ObjectPool>().returnObject(gameObject);
             }
+            objectPool.GetComponent<ObjectPool>().returnObject(gameObject);
         }
     }
 }
