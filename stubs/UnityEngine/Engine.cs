@@ -48,7 +48,7 @@ namespace UnityEngine
         public static void Step()
         {
             float dt = Time.deltaTime;
-            foreach (Rigidbody body in All<Rigidbody>())
+            foreach (Rigidbody body in objects.SelectMany(g => g.components.OfType<Rigidbody>()))
                 if (!body.gameObject.active)
                     body.velocity = Vector3.zero;
                 else if (body.constraints != RigidbodyConstraints.FreezePosition)
