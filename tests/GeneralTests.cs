@@ -33,6 +33,11 @@ public class GeneralTests
         GameObject extra = pool.retrieveObject(prefab);
         Assert.NotNull(extra);
         Assert.NotSame(pooled, extra);
+        // the extra copy works as a bullet
+        Health target = Scene.Target(new Vector3(0, 0, 20));
+        extra.transform.position = target.transform.position;
+        Engine.Step();
+        Assert.Equal(100 - 15, target.health);
         pool.autoInstantiateIfFull = false;
         Assert.Null(pool.retrieveObject(prefab));
 

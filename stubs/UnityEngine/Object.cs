@@ -17,11 +17,11 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
-        // copies a GameObject with its components' public fields; references into the original point into the copy
+        // copies a GameObject with its components' public fields, switched on as a copy of a prefab asset is; references into the original point into the copy
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = (GameObject)original;
-            GameObject copy = new GameObject(source.name + "(Clone)") { tag = source.tag, active = source.active };
+            GameObject copy = new GameObject(source.name + "(Clone)") { tag = source.tag };
             var map = new Dictionary<Object, Object> { { source, copy }, { source.transform, copy.transform } };
             foreach (Component c in source.components.Skip(1))
             {
