@@ -33,7 +33,7 @@ public class MovementTests
     }
 
     [Fact]
-    public void MotorCrouchesSetsSpeedAndTestsPaths()
+    public void MotorCrouchesTurnsSetsSpeedAndTestsPaths()
     {
         MovementMotor motor = ai.AddComponent<MovementMotor>();
         CapsuleCollider capsule = ai.GetComponent<CapsuleCollider>();
@@ -45,6 +45,19 @@ public class MovementTests
         motor.stopCrouch();
         Engine.Run(1.5f);
         Assert.Equal(2, capsule.height);
+
+        // turns to face a point to its side, level; a turn cut short stays where it stopped
+        motor.rotateTo(new Vector3(-5, 3, 0));
+        Engine.Run(1);
+        Assert.True(Vector3.Angle(ai.transform.forward, new Vector3(-1, 0, 0)) < 0.1f);
+        Assert.False(motor.isRotating);
+        motor.rotateTo(new Vector3(0, 0, 5));
+        Engine.Step();
+        Assert.True(motor.isRotating);
+        motor.stopRotating();
+        Vector3 facing = ai.transform.forward;
+        Engine.Run(1);
+        Assert.Equal(facing, ai.transform.forward);
 
         // 2 units a second at first
         motor.setSpeed(5);

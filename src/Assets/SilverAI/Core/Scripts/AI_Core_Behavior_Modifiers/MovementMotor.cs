@@ -217,6 +217,15 @@ namespace SilverAI.Core
 		void Update()
 		{
 			distanceToDestination = getRemainingDistance();
+			//  Turn towards the "lookat" point, level with the AI
+			if (enableRotate == true)
+			{
+				Vector3 targetDir = new Vector3(newLookTarget.x, myTransform.position.y, newLookTarget.z) - myTransform.position;
+				float step = turnSpeed * Time.deltaTime;
+				isRotating = Vector3.Angle(myTransform.forward, targetDir) > step * Mathf.Rad2Deg;
+				Vector3 newDir = Vector3.RotateTowards(myTransform.forward, targetDir, step, 0.0F);
+				myTransform.rotation = Quaternion.LookRotation(newDir);
+			}
 		}
 		//  Function to return remaining distance
 		public float getRemainingDistance()
@@ -277,6 +286,7 @@ namespace SilverAI.Core
 		public void stopRotating()
 		{
 			enableRotate = false;
+			isRotating = false;
 		}
 		//  TO BE CALLED FROM OTHER FUNCTIONS
 		//  Stop generic AI movement
