@@ -7,13 +7,13 @@ using Xunit;
 
 public class HealthTests
 {
+    public HealthTests() { Engine.Reset(); }
+
     [Fact]
     public void TakeDamageLessArmorAndDiesAtZero()
     {
-        Engine.Reset();
-        Health health = new GameObject("Target").AddComponent<Health>();
+        Health health = Scene.Target(Vector3.zero);
         health.armor = 5;
-        health.healthRegenRate = 0;
         Engine.Step();
 
         health.takeDamage(30);
@@ -27,7 +27,6 @@ public class HealthTests
     [Fact]
     public void GodModeRegenerationHealingReviveAndHits()
     {
-        Engine.Reset();
         Health health = Scene.Target(Vector3.zero);
         Engine.Step();
 
