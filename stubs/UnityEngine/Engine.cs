@@ -59,6 +59,7 @@ namespace UnityEngine
                 if (Live(m) && !m.started)
                 {
                     m.started = true;
+                    Call(m, "OnEnable");
                     Call(m, "Start");
                 }
             foreach (MonoBehaviour m in All<MonoBehaviour>())
@@ -131,7 +132,7 @@ namespace UnityEngine
         static bool Live(Behaviour b) { return b.enabled && b.gameObject.active && !b.destroyed; }
 
         // messages and timers are found by name, private methods too; an error in one is logged and the frame goes on
-        static void Call(MonoBehaviour target, string method, params object[] args)
+        internal static void Call(MonoBehaviour target, string method, params object[] args)
         {
             MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             try

@@ -59,7 +59,14 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public void SetActive(bool value) { active = value; }
+        // switched back on: OnEnable on its started, enabled MonoBehaviours (the others get it before their Start)
+        public void SetActive(bool value)
+        {
+            bool waking = value && !active;
+            active = value;
+            foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().Where(m => waking && m.started && m.enabled).ToList())
+                Engine.Call(m, "OnEnable");
+        }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
