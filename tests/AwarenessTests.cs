@@ -30,6 +30,15 @@ public class AwarenessTests
         Engine.Step();
         Assert.True(awareness.canMeleeAttack);
         Assert.False(awareness.canRangedAttack);
+
+        // in sight but past shootRange: no attack of either kind
+        awareness.shootRange = 5;
+        near.transform.position = new Vector3(0, 1, 8);
+        Engine.Step();
+        Assert.Same(near.gameObject, awareness.currentTarget);
+        Assert.False(awareness.canMeleeAttack);
+        Assert.False(awareness.canRangedAttack);
+        Assert.False(awareness.targetFound);
     }
 
     [Fact]

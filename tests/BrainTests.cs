@@ -18,6 +18,17 @@ public class BrainTests
 
         Engine.Run(6);
         Assert.True(target.health < 100);
+
+        // a target already in range is shot from where it stands: no chase while the attack waits its delay
+        Engine.Reset();
+        soldier = Scene.Soldier(new Vector3(0, 1, 0));
+        Scene.Target(new Vector3(0, 1, 20));
+        for (int frame = 0; frame < 25; frame++)
+        {
+            Engine.Step();
+            Assert.False(soldier.isChasing);
+        }
+        Assert.True(soldier.isShooting);
     }
 
     [Fact]
@@ -89,6 +100,17 @@ public class BrainTests
         Transform barrel = brain.turretObject;
         Assert.True(Vector3.Angle(barrel.forward, target.transform.position - barrel.position) < 5);
         Assert.True(target.health < 100);
+
+        // turns to a nearer target that awareness switches to, and holds still once none is in range
+        Health nearer = Scene.Target(new Vector3(-5, 1, 5));
+        Engine.Run(3);
+        Assert.True(Vector3.Angle(barrel.forward, nearer.transform.position - barrel.position) < 10);
+        target.transform.position = new Vector3(100, 1, 0);
+        nearer.transform.position = new Vector3(0, 1, -100);
+        Engine.Run(0.2f);
+        Vector3 facing = barrel.forward;
+        Engine.Run(2);
+        Assert.Equal(facing, barrel.forward);
     }
 
     [Fact]

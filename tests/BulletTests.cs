@@ -34,6 +34,12 @@ public class BulletTests
         Engine.Run(1);
         Assert.Equal(85, target.health);
         Assert.Same(bullet, pool.retrieveObject(prefab));
+
+        // one not destroyed on impact passes through, hurting once
+        pool.returnObject(bullet);
+        Fire(1).GetComponent<DamageOnImpact>().destroyOnImpact = false;
+        Engine.Run(1);
+        Assert.Equal(70, target.health);
     }
 
     [Fact]
@@ -54,12 +60,31 @@ public class BulletTests
     }
 
     [Fact]
-    public void AutoDestroyReturnsTheBulletAfterItsTime()
+    public void AutoDestroyReturnsTheBulletAfterItsTimeInEachUse()
     {
         prefab.GetComponent<DamageOnImpact>().secondsToSelfDestruct = 1;
+        Scene.Target(new Vector3(0, 1, 5));
         Engine.Step();
 
         GameObject bullet = Fire(-1);
+        Engine.Run(0.8f);
+        Assert.Null(pool.retrieveObject(prefab));
+        Engine.Run(0.4f);
+        Assert.Same(bullet, pool.retrieveObject(prefab));
+
+        // used again, it goes back after its time again
+        pool.returnObject(bullet);
+        Fire(-1);
+        Engine.Run(0.8f);
+        Assert.Null(pool.retrieveObject(prefab));
+        Engine.Run(0.4f);
+        Assert.Same(bullet, pool.retrieveObject(prefab));
+
+        // back early from a hit and used again, the earlier use's time does not cut the new one short
+        pool.returnObject(bullet);
+        Fire(1);
+        Engine.Run(0.5f);
+        Fire(-1);
         Engine.Run(0.8f);
         Assert.Null(pool.retrieveObject(prefab));
         Engine.Run(0.4f);

@@ -1,5 +1,6 @@
 using SilverAI.Core;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 public class DeathEffectsTests
@@ -13,11 +14,18 @@ public class DeathEffectsTests
         DeathEffectsBasic death = soldier.GetComponent<DeathEffectsBasic>();
         death.chanceOfRevive = 0;
         death.waitBeforeDestroy = 2;
+        // a ragdoll with neither Animator nor Rigidbody, moved only by its agent
+        DeathEffectsBasic bare = new GameObject("Bare").AddComponent<DeathEffectsBasic>();
+        bare.gameObject.AddComponent<NavMeshAgent>();
+        bare.useRagdoll = true;
+        bare.chanceOfRevive = 0;
+        bare.waitBeforeDestroy = 2;
         Engine.Step();
         soldier.GetComponent<MovementMotor>().moveTo(new Vector3(0, 1, 50));
         Engine.Run(1);
 
         soldier.GetComponent<Health>().takeDamage(9999);
+        bare.GetComponent<Health>().takeDamage(9999);
         Engine.Run(0.5f);
         float z = soldier.transform.position.z;
         Engine.Run(0.5f);
@@ -29,6 +37,7 @@ public class DeathEffectsTests
 
         Engine.Run(2);
         Assert.True(soldier == null);
+        Assert.True(bare == null);
     }
 
     [Fact]

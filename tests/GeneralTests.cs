@@ -38,6 +38,8 @@ public class GeneralTests
         extra.transform.position = target.transform.position;
         Engine.Step();
         Assert.Equal(100 - 15, target.health);
+        // back from the hit, it is not one of the pool's: it is gone
+        Assert.True(extra == null);
         pool.autoInstantiateIfFull = false;
         Assert.Null(pool.retrieveObject(prefab));
 

@@ -80,10 +80,19 @@ public class MovementTests
     }
 
     [Fact]
-    public void NoWanderOnStartKeepsItStill()
+    public void NoWanderOnStartOrAnEnemyInRangeKeepsItStill()
     {
         ai.AddComponent<PatrolAndWander>().wanderOnStart = false;
         Engine.Run(8);
         Assert.Equal(0, ai.transform.position.sqrMagnitude);
+
+        Engine.Reset();
+        GameObject guard = new GameObject("Guard");
+        guard.AddComponent<CapsuleCollider>();
+        guard.AddComponent<PatrolAndWander>();
+        guard.GetComponent<Awareness>().targetTags = new[] { "Player" };
+        Scene.Target(new Vector3(0, 0, 10));
+        Engine.Run(8);
+        Assert.Equal(0, guard.transform.position.sqrMagnitude);
     }
 }

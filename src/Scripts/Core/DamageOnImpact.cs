@@ -25,9 +25,10 @@ namespace SilverAI.Core
         Transform myTransform;
         GameObject objectPool;
         
-        void Start()
+        void OnEnable()
         {
             myTransform = transform;
+            CancelInvoke("dealloc");
             if(autoDestroy)
                 Invoke("dealloc", secondsToSelfDestruct);
             this.gameObject.tag = "Projectile";
@@ -72,7 +73,7 @@ namespace SilverAI.Core
         
         void OnTriggerStay(Collider other)
         {
-            if(!other.isTrigger && other.gameObject.tag != "Projectile" && other.gameObject.tag != "BulletIgnore")
+            if(destroyOnImpact && !other.isTrigger && other.gameObject.tag != "Projectile" && other.gameObject.tag != "BulletIgnore")
             {
                 if(other.gameObject.GetComponent<Health>() != null)
                 {

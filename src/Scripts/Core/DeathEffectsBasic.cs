@@ -190,7 +190,10 @@ namespace SilverAI.Core
             if(useRagdoll)
             {
                 //IMPORTANT: stop any animations from goofing up transform positions
-                avatar.enabled = false;
+                if(avatar != null)
+                {
+                    avatar.enabled = false;
+                }
                 
                 //prevents navagent from slightly saying in 1 spot
                 if(GetComponent<NavMeshAgent>() != null)
@@ -235,7 +238,7 @@ namespace SilverAI.Core
                 }
             }
             
-            if(disableRigidbody)
+            if(disableRigidbody && GetComponent<Rigidbody>() != null)
             {
                 //STOP PLAYER FROM MOVING ON DEATH WHEN PUSHED BY OTHER PLAYER
                 GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;

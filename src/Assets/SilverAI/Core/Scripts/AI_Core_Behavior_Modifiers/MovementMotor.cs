@@ -138,6 +138,7 @@ namespace SilverAI.Core
 						isMoving = true;
 						if (xASFmoxinaFAS == true)
 						{
+							CancelInvoke("MovementMotorTimer");
 							InvokeRepeating("MovementMotorTimer", 0.1f, 0.1f);
 						}
 						if (xASFmoxinaFAS == true && bxqw == true && moveToEnableTimerisSet == false)

@@ -81,7 +81,7 @@ namespace SilverAI.Core
 
 					if (cancelOnMove == true)
 					{
-						if (motor.isMoving == true)
+						if (motor.isMoving == true || overrideCancel == true)
 						{
 							overrideCancel = true;
 						}

@@ -145,6 +145,8 @@ namespace SilverAI.Core
 					return;
 				}
 			}
+			//  Not one of the pooled objects (made when the pool was full): destroy it
+			Destroy(o);
 		}
 	}
 }

@@ -479,6 +479,10 @@ namespace SilverAI.Core {
 							targetFound = true;
 							canMeleeAttack = false;
 							canRangedAttack = true;
+						} else {
+							targetFound = false;
+							canMeleeAttack = false;
+							canRangedAttack = false;
 						}
 					} else {
 						targetFound = false;

@@ -147,6 +147,7 @@ namespace SilverAI.Core
 		{
 			if(timesFiredInTrigger >= timesToFire) //check if we have fired yet, and stop firing when we have
 			{
+				CancelInvoke("fireOneBullet");
 				return;
 			}
 			else

@@ -90,12 +90,13 @@ namespace SilverAI.Core
             {
                 if (awarenessBase.canRangedAttack)
                 {
+                    target = awarenessBase.currentTarget.transform;
                     if (isActing == false)
                     {
-                        target = awarenessBase.currentTarget.transform;
                         //attack delay to keep it not so twitchy
                         
                         offsetTime = Random.Range(0, 0.2f);
+                        isActing = true;
                         Invoke("executeRangedAttack", offsetTime);
                     }
                 }
@@ -107,6 +108,7 @@ namespace SilverAI.Core
 			{
 				attackBase.stopRangedAttack();
 				isActing = false;
+				target = null;
 			}
 			
 			

@@ -170,6 +170,7 @@ namespace SilverAI.Core
 							
 							offsetTime = Random.Range(0, 0.2f);
 							
+							isShooting = true;
 							Invoke("performRangedAttackAfterTime", offsetTime);
 						}
 
