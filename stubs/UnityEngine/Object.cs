@@ -64,8 +64,9 @@ namespace UnityEngine
         {
             bool waking = value && !active;
             active = value;
-            foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().Where(m => waking && m.started && m.enabled).ToList())
-                Engine.Call(m, "OnEnable");
+            if (waking)
+                foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().Where(m => m.started && m.enabled).ToList())
+                    Engine.Call(m, "OnEnable");
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
