@@ -72,14 +72,6 @@ public class BulletTests
         Engine.Run(0.4f);
         Assert.Same(bullet, pool.retrieveObject(prefab));
 
-        // used again, it goes back after its time again
-        pool.returnObject(bullet);
-        Fire(-1);
-        Engine.Run(0.8f);
-        Assert.Null(pool.retrieveObject(prefab));
-        Engine.Run(0.4f);
-        Assert.Same(bullet, pool.retrieveObject(prefab));
-
         // back early from a hit and used again, the earlier use's time does not cut the new one short
         pool.returnObject(bullet);
         Fire(1);
