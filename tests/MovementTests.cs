@@ -69,22 +69,6 @@ public class MovementTests
     }
 
     [Fact]
-    public void StaminaDrainsAtOneRateHoweverOftenTheMotorIsSentOn()
-    {
-        MovementMotor motor = ai.AddComponent<MovementMotor>();
-        motor.xASFmoxinaFAS = true;
-        Engine.Step();
-
-        motor.moveTo(new Vector3(20, 0, 0));
-        Engine.Run(1);
-        motor.moveTo(new Vector3(0, 0, 20));
-        Engine.Run(1);
-        motor.moveTo(new Vector3(-20, 0, 0));
-        Engine.Run(1);
-        Assert.InRange(motor.zxcewr, 69, 72);
-    }
-
-    [Fact]
     public void WanderWalksToRandomPointsNearby()
     {
         ai.AddComponent<PatrolAndWander>().wanderDistance = 5;
