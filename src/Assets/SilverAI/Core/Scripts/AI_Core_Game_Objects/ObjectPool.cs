@@ -11,12 +11,12 @@ namespace SilverAI.Core
 		public bool pauseUntilObjectsGenerated = true;
 		public bool autoInstantiateIfFull = true;
 
-		GameObject[] objectsGenerated1;
+		GameObject[] objectsGenerated;
 		int totalObjectsInPool;
-		int totalObjectsInPool2;
-		int[] indexObtainedEachGameObj;
-		int[] indexObtainedEachGameObj2;
-		bool[] objAvailable;
+		int totalObjectsGenerated;
+		int[] firstIndexEachGameObj;
+		int[] lastIndexEachGameObj;
+		bool[] objCheckedOut;
 		string[] nameOfEachObject;
 		Transform myTransform;
 		float pauseTime;
@@ -32,19 +32,19 @@ namespace SilverAI.Core
 
 			myTransform = transform;
 			totalObjectsInPool = objectsToPool.Length;
-			totalObjectsInPool2 = totalObjectsInPool * poolAmountEachObj;
-			objectsGenerated1 = new GameObject[poolAmountEachObj * totalObjectsInPool];
-			indexObtainedEachGameObj = new int[totalObjectsInPool];
-			indexObtainedEachGameObj2 = new int[totalObjectsInPool];
-			objAvailable = new bool[poolAmountEachObj * totalObjectsInPool];
+			totalObjectsGenerated = totalObjectsInPool * poolAmountEachObj;
+			objectsGenerated = new GameObject[poolAmountEachObj * totalObjectsInPool];
+			firstIndexEachGameObj = new int[totalObjectsInPool];
+			lastIndexEachGameObj = new int[totalObjectsInPool];
+			objCheckedOut = new bool[poolAmountEachObj * totalObjectsInPool];
 			nameOfEachObject = new string[totalObjectsInPool];
 
 			//  THIS SECTION DECIDES HOW TO ORDER OBJECTS IN GENERATED ARRAY
 			for (int i = 0; i < totalObjectsInPool; i++)
 			{
 				//  First and last index of each object
-				indexObtainedEachGameObj[i] = 0 + (i * poolAmountEachObj);
-				indexObtainedEachGameObj2[i] = 0 + indexObtainedEachGameObj[i] + poolAmountEachObj - 1;
+				firstIndexEachGameObj[i] = i * poolAmountEachObj;
+				lastIndexEachGameObj[i] = firstIndexEachGameObj[i] + poolAmountEachObj - 1;
 				nameOfEachObject[i] = objectsToPool[i].name;
 			}
 			//  THIS SECTION GENERATES OBJECTS
@@ -55,7 +55,7 @@ namespace SilverAI.Core
 					currentGeneratedObject = Instantiate(objectsToPool[i], Vector3.zero, Quaternion.identity) as GameObject;
 					currentGeneratedObject.transform.parent = myTransform;
 					currentGeneratedObject.SetActive(false);
-					objectsGenerated1[currentGeneratedObjectIndex] = currentGeneratedObject;
+					objectsGenerated[currentGeneratedObjectIndex] = currentGeneratedObject;
 					currentGeneratedObjectIndex++;
 				}
 			}
@@ -70,7 +70,7 @@ namespace SilverAI.Core
 			GameObject g = null;
 			int k = 0;
 			string name;
-			bool badName = false;
+			bool nameFound = false;
 			name = o.name;
 			for (int i = 0; i < totalObjectsInPool; i++)
 			{
@@ -78,23 +78,23 @@ namespace SilverAI.Core
 				if (name == nameOfEachObject[i] || name == nameOfEachObject[i] + "(Clone)")
 				{
 					k = i;
-					badName = true;
+					nameFound = true;
 				}
 			}
 			//  Bad name check
-			if (badName == false)
+			if (nameFound == false)
 			{
 				return null;
 			}
 			//  If name exists, proceed
-			for (int i = indexObtainedEachGameObj[k]; i <= indexObtainedEachGameObj2[k]; i++)
+			for (int i = firstIndexEachGameObj[k]; i <= lastIndexEachGameObj[k]; i++)
 			{
-				if (objAvailable[i] == false)
+				if (objCheckedOut[i] == false)
 				{
-					g = objectsGenerated1[i];
+					g = objectsGenerated[i];
 					g.transform.parent = null;
 					g.SetActive(true);
-					objAvailable[i] = true;
+					objCheckedOut[i] = true;
 					return g;
 				}
 			}
@@ -102,14 +102,12 @@ namespace SilverAI.Core
 			//  If no objects are available to check out, the Auto Instantiate determines whether to create new, or return "null"
 			if (autoInstantiateIfFull == true)
 			{
-				g = Instantiate(o, Vector3.zero, Quaternion.identity) as GameObject;
-				return g;
+				return Instantiate(o, Vector3.zero, Quaternion.identity) as GameObject;
 			}
 			//  Otherwise, Return null.
 			else
 			{
-				g = null;
-				return g;
+				return null;
 			}
 		}
 		//  To return object, method must be called in form of : returnObject(circleWeapon);
@@ -117,7 +115,7 @@ namespace SilverAI.Core
 		{
 			int k = 0;
 			string name;
-			bool badName = false;
+			bool nameFound = false;
 			name = o.name;
 			for (int i = 0; i < totalObjectsInPool; i++)
 			{
@@ -125,23 +123,23 @@ namespace SilverAI.Core
 				if (name == nameOfEachObject[i] || name == nameOfEachObject[i] + "(Clone)")
 				{
 					k = i;
-					badName = true;
+					nameFound = true;
 				}
 			}
 			//  Bad name check
-			if (badName == false)
+			if (nameFound == false)
 			{
 				Destroy(o);
 				return;
 			}
 			//  If name exists, proceed
-			for (int i = indexObtainedEachGameObj[k]; i <= indexObtainedEachGameObj2[k]; i++)
+			for (int i = firstIndexEachGameObj[k]; i <= lastIndexEachGameObj[k]; i++)
 			{
-				if (o == objectsGenerated1[i])
+				if (o == objectsGenerated[i])
 				{
 					o.SetActive(false);
 					o.transform.parent = myTransform;
-					objAvailable[i] = false;
+					objCheckedOut[i] = false;
 					return;
 				}
 			}
