@@ -106,14 +106,14 @@ namespace SilverAI.Core
                     
                     if(chanceOfRevive < 1f)
                     {
-                        emilyInHell();
+                        die();
                     }
                     
                     if(chanceOfRevive > 0f)
                     {
                         //1%-100%
-                        float keymaster = Random.Range(0, 100);
-                        if(keymaster <= chanceOfRevive) //chanceOfRevive = 80%. random value of 1-80? revive.
+                        float reviveRoll = Random.Range(0, 100);
+                        if(reviveRoll <= chanceOfRevive) //chanceOfRevive = 80%. random value of 1-80? revive.
                         {
                             gameObject.tag = "BulletIgnore";
                             if(GetComponent<MovementMotor>() != null)
@@ -134,14 +134,14 @@ namespace SilverAI.Core
                         else
                         {
                             //Die like the dick you are
-                            emilyInHell();
+                            die();
                         }
                     }
                 }
             }
         }
         
-        void emilyInHell()
+        void die()
         {
             //IMPORTANT: stop checking if player can respawn / idle
             CancelInvoke();
