@@ -194,7 +194,7 @@ namespace SilverAI.Core
 					isRunning = true;
 					isWalking = false;
 
-					BossEnable();
+					CancelScanArea();
 				}
 				//  Auto Walking
 				if (currentVel > 0f && isWalking == false && currentVel < animationThreshold)
@@ -211,7 +211,7 @@ namespace SilverAI.Core
 					isWalking = true;
 					isRunning = false;
 
-					BossEnable();
+					CancelScanArea();
 				}
 			}
 		}
@@ -454,7 +454,7 @@ namespace SilverAI.Core
 				{
 					if (atk.rangedAttackEnabled == false && atk.meleeAttackEnabled == false)
 					{
-						Invoke("ScanArea", (float)Random.Range(3, 7));
+						Invoke("ScanArea", Random.Range(3, 7));
 					}
 					else
 					{
@@ -463,13 +463,13 @@ namespace SilverAI.Core
 				}
 				else
 				{
-					Invoke("ScanArea", (float)Random.Range(3, 7));
+					Invoke("ScanArea", Random.Range(3, 7));
 				}
 			}
 		}
 
 		//  Cancel a scheduled area scan
-		void BossEnable()
+		void CancelScanArea()
 		{
 			if (scanAreaOnIdle == true)
 			{
