@@ -108,17 +108,17 @@ namespace SilverAI.Core
 		{
 			if(isFiring == false)
 			{
-				float function1Time;
+				float fireInterval;
 
 				//determine how often to shoot
-				function1Time = timeBetweenAttacks + Random.Range(-0.4f, 0.4f);
-				if(function1Time <= 0)
+				fireInterval = timeBetweenAttacks + Random.Range(-0.4f, 0.4f);
+				if(fireInterval <= 0)
 				{
-					function1Time = timeBetweenAttacks;
+					fireInterval = timeBetweenAttacks;
 				}
 			
 				//prepare to fire a round each XX seconds based on our public variables
-				InvokeRepeating("determineShootingDuration", function1Time, function1Time);
+				InvokeRepeating("determineShootingDuration", fireInterval, fireInterval);
 				isFiring = true;
 			}
 			
